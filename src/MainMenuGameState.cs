@@ -95,6 +95,7 @@ namespace Indiefreaks.AceOnSteroids
             LoadingCompleted += delegate
                                     {
                                         Application.FadeIn(Color.Black, 1, 0.25f);
+                                        _titleScreenLayer.IsVisible = true;
                                         Timer.Create(1,
                                                      false,
                                                      tick =>

@@ -1,6 +1,5 @@
 using Indiefreaks.AceOnSteroids.Logic.Behaviors;
 using Indiefreaks.Xna.Logic;
-using Indiefreaks.Xna.Logic.Command;
 
 namespace Indiefreaks.AceOnSteroids.Logic
 {

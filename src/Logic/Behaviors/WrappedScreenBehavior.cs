@@ -1,7 +1,6 @@
 using System;
 using Indiefreaks.Xna.Core;
 using Indiefreaks.Xna.Logic;
-using Indiefreaks.Xna.Logic.Command;
 using Indiefreaks.Xna.Rendering.Camera;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,0 +1,9 @@
+namespace Indiefreaks.AceOnSteroids.Entities
+{
+    public enum AsteroidSize
+    {
+        Small,
+        Medium,
+        Big
+    }
+}
