@@ -21,7 +21,6 @@ namespace Indiefreaks.AceOnSteroids
         {
             Graphics.PreferredBackBufferWidth = 1280;
             Graphics.PreferredBackBufferHeight = 720;
-            Volume = 100;
         }
 
         #endregion
@@ -31,7 +30,7 @@ namespace Indiefreaks.AceOnSteroids
         /// <summary>
         /// Volume of the music and of every sound, from 0 to 100.
         /// </summary>
-        public static int Volume { get; set; }
+        public static int Volume { get; set; } = 100;
 
         #endregion
 

@@ -37,6 +37,9 @@ namespace Indiefreaks.Xna.Core
             SunBurn = new SceneInterface();
             // The engine's scene assets are not shipped: this content manager answers for them.
             Content = new SceneContentManager(Services);
+            // Timers and interpolators run on this application's game time alone.
+            Timer.Running.Clear();
+            Interpolator.Running.Clear();
         }
 
         public static SceneInterface SunBurn { get; private set; }
@@ -224,7 +227,7 @@ namespace Indiefreaks.Xna.Core
     /// </summary>
     public class Timer
     {
-        private static readonly List<Timer> Running = new List<Timer>();
+        internal static readonly List<Timer> Running = new List<Timer>();
         private readonly float _seconds;
         private readonly bool _repeats;
         private readonly Action<Timer> _handler;
@@ -278,7 +281,7 @@ namespace Indiefreaks.Xna.Core
     /// </summary>
     public class Interpolator
     {
-        private static readonly List<Interpolator> Running = new List<Interpolator>();
+        internal static readonly List<Interpolator> Running = new List<Interpolator>();
         private readonly float _from;
         private readonly float _to;
         private readonly float _seconds;
