@@ -78,7 +78,8 @@ namespace Indiefreaks.AceOnSteroids.Tests
                 game.Run(1);
                 game.Press(Keys.Space);
                 Assert.Same(bullet, Assert.Single(BulletFactory.ActiveBullets));
-                // The agent of its first life is past its lifetime but no longer acts.
+                // The agent of its first life, past its lifetime, is gone.
+                Assert.Single(bullet.Components);
                 game.Run(0.5f);
                 Assert.Contains(bullet, BulletFactory.ActiveBullets);
 

@@ -66,8 +66,9 @@ namespace Indiefreaks.AceOnSteroids.Entities
             bullet.UpdateType = UpdateType.Dynamic;
             bullet.CollisionType = CollisionType.Script;
 
-            // A new agent is added on every Create, including when a bullet is reused from the
-            // pool.
+            // A bullet reused from the pool drops the agent of its earlier life, so only the new
+            // one acts.
+            bullet.Components.Clear();
             bullet.Components.Add(SessionManager.CurrentSession.CreateNonPlayerAgent<Logic.BulletAgent>());
             // ReSharper disable EqualExpressionComparison
             if ((bullet.CollisionMove == null) || (bullet.CollisionMove.GetType() != typeof(BoxCollisionMove)))

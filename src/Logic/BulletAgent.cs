@@ -18,12 +18,6 @@ namespace Indiefreaks.AceOnSteroids.Logic
         public override void Update(GameTime gameTime)
         {
             var bullet = (Bullet) ParentObject;
-            // A reused bullet still carries the agents of its earlier lives: only the newest acts.
-            if (bullet.Components[bullet.Components.Count - 1] != this)
-            {
-                return;
-            }
-
             _age += (float) gameTime.ElapsedGameTime.TotalSeconds;
             if (_age >= LifeTime)
             {
