@@ -35,7 +35,7 @@ namespace Indiefreaks.AceOnSteroids.UI.Menus
             _backgroundImage = new Image("Textures/UI/1pixel") { Color = Color.Black * 0.75f };
             _trialMessageLabel = new Label("Fonts/GuiFont", TrialMessage);
             _buyGameMenuItem = new MenuButton("PURCHASE");
-            _buyGameMenuItem.Clicked += OnBuyGameMenuItemClickked;
+            _buyGameMenuItem.Clicked += OnBuyGameMenuItemClicked;
             _cancelMenuItem = new MenuButton("MAIN MENU");
             _cancelMenuItem.Clicked += OnCancelMenuItemClicked;
             // The back button behaves the same as the main menu button.
@@ -55,7 +55,7 @@ namespace Indiefreaks.AceOnSteroids.UI.Menus
             }
         }
 
-        void OnBuyGameMenuItemClickked(object sender, EventArgs e)
+        void OnBuyGameMenuItemClicked(object sender, EventArgs e)
         {
             // The marketplace cannot be opened while the Guide is already showing.
             if(!Guide.IsVisible)
