@@ -40,7 +40,7 @@ namespace Indiefreaks.AceOnSteroids.Logic.Behaviors
             var entity = ((ConvexHullCollisionMove)(Agent.ParentObject as ICollisionObject).CollisionMove).Entity;
             // Clearing Y velocity stops the physics step from pushing the ship off the plane again
             // next frame.
-            entity.LinearVelocity = new Microsoft.Xna.Framework.Vector3(entity.LinearVelocity.X, 0, entity.LinearVelocity.Z);
+            entity.LinearVelocity = new Vector3(entity.LinearVelocity.X, 0, entity.LinearVelocity.Z);
             return null;
         }
     }

@@ -65,8 +65,7 @@ namespace Indiefreaks.AceOnSteroids.Logic.Goals
 
         protected override void Terminate()
         {
-            Pursuit pursuit = Brain.AutonomousAgent.SteeringBehaviors.Pursuit;
-            pursuit.Enabled = false;
+            Brain.AutonomousAgent.SteeringBehaviors.Pursuit.Enabled = false;
 
             // Stops the pending timer so it cannot turn firing back on after the goal ended.
             if (_enableFireTimer != null)
