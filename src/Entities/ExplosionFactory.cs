@@ -36,10 +36,9 @@ namespace Indiefreaks.AceOnSteroids.Entities
         {
             _explosionParticleSystem = new ParticleSystem("Particles/Explosion");
             _explosionPool = new PooledObjectFactory<Explosion>();
-            ExplosionFactory factory = new ExplosionFactory();
             // PreLoad routes this instance through LoadContent, which fills _explosionSounds and
             // submits the particle system.
-            Application.GameState.PreLoad(factory);
+            Application.GameState.PreLoad(new ExplosionFactory());
         }
 
         public static void CreateExplosion(Vector3 position, float scaleFactor)
@@ -63,9 +62,9 @@ namespace Indiefreaks.AceOnSteroids.Entities
             explosion.Light.Position = position;
             explosion.Light.Radius = 50*scaleFactor;
             explosion.Light.ShadowType = ShadowType.AllObjects;
-            // Next(5) returns 0 to 4, matching the five sounds loaded in LoadContent. Volume
-            // divides the application setting by 100.
-            explosion.Sound = new AudioSource(_explosionSounds[Dice.Next(5)])
+            // One of the sounds loaded in LoadContent, at random. Volume divides the application
+            // setting by 100.
+            explosion.Sound = new AudioSource(_explosionSounds[Dice.Next(_explosionSounds.Length)])
                                   {
                                       AudioType = AudioType.Positional,
                                       Loop = false,
@@ -117,10 +116,9 @@ namespace Indiefreaks.AceOnSteroids.Entities
         {
             Application.SunBurn.GetManager<ParticleSystemManager>().SubmitParticleSystem(_explosionParticleSystem);
 
-            // Loads "Sounds/Explosion01" to "Sounds/Explosion05". The count must stay in step with
-            // Dice.Next(5).
+            // Loads "Sounds/Explosion01" to "Sounds/Explosion05".
             _explosionSounds = new SoundEffect[5];
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < _explosionSounds.Length; i++)
                 _explosionSounds[i] = manager.Load<SoundEffect>("Sounds/Explosion0" + (i + 1));
         }
 
